@@ -135,7 +135,7 @@ public class Bonus1Manager : MonoBehaviour {
 			
 			// Stats are saved with the win before any animation, so leaving mid-count still keeps
 			// the full win.
-			SaveStats(creditAmt+result.totalWinAmount,betAmt,betLines,totalBetAmt);
+			SaveStats(startCredAmt+result.totalWinAmount,betAmt,betLines,totalBetAmt);
 			
 			// Logging assumes each bonus array holds at least ten entries.
 			for (int i = 0; i < 10; i++)

@@ -30,7 +30,7 @@ public class MapManager : MonoBehaviour {
 	void Update () { 
 	}
 	
-	void OnEnabled () { 
+	void OnEnable () { 
 	    if(FB.IsLoggedIn){	
 			if(SocialManager.instance != null){ 
 				

@@ -24,7 +24,7 @@ public class itemSelBtn : MonoBehaviour {
 		}
 	}
 	
-	void OnEnabled(){
+	void OnEnable(){
 		updatePanel();
 	}
 	

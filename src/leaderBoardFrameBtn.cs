@@ -37,6 +37,7 @@ public class leaderBoardFrameBtn : MonoBehaviour {
 				if(Mathf.Abs(maxSlide) >= 1){
 					// Resetting the start makes each step measure from the last one.
 					startPos = nextPos;
+					SocialManager.instance.shiftLeaderBoard(maxSlide);
 				}
 			}
 		}

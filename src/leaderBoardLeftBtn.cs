@@ -17,12 +17,14 @@ public class leaderBoardLeftBtn : MonoBehaviour {
 	
 	void OnMouseDown(){
 		if(SocialManager.scores.Count > SocialManager.maxFrame){
+			SocialManager.instance.shiftLeaderBoard(-1);
 		}
 	}
 	
 	void OnMouseDrag(){
 		Debug.Log("leaderboard shift left");
 		if(SocialManager.scores.Count > SocialManager.maxFrame){
+			SocialManager.instance.shiftLeaderBoard(-1);
 		}
 	}
 }

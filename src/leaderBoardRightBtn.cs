@@ -18,13 +18,14 @@ public class leaderBoardRightBtn : MonoBehaviour {
 	void OnMouseDown(){
 		Debug.Log("leaderboard shift right");
 		if(SocialManager.scores.Count > SocialManager.maxFrame){
+			SocialManager.instance.shiftLeaderBoard(1);
 		}
 	}
 	
 	void OnMouseDrag(){
 		Debug.Log("leaderboard shift right");
 		if(SocialManager.scores.Count > SocialManager.maxFrame){
-		
+			SocialManager.instance.shiftLeaderBoard(1);
 		}
 	}
 }

@@ -1,0 +1,98 @@
+// The host's input: typed commands delivered to the scene as Unity and NGUI would deliver taps,
+// drags, slider moves, text input and button messages, and a view of what the scene shows.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	/// <summary>Registers the scenes, loads Slots100 and runs its first frame.</summary>
+	public static void Start(RuntimePlatform platform)
+	{
+		Application.platform = platform;
+		Scenes.Register();
+		Engine.Load("Slots100");
+		Engine.Frame();
+	}
+
+	/// <summary>Runs one command; returns what it shows.</summary>
+	public static string Execute(string line)
+	{
+		string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return "";
+		string command = words[0];
+		string rest = words.Length > 2 ? words[2] : "";
+		if (command == "show")
+			return Show();
+		if (command == "wait")
+		{
+			Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
+			return "";
+		}
+		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+		if (target == null)
+			return "no active object " + (words.Length > 1 ? words[1] : "named") + "\n";
+		switch (command)
+		{
+			case "tap":
+				if (target.GetComponents<MonoBehaviour>().Any(c => Engine.Method(c, "OnPress") != null))
+				{
+					target.SendMessage("OnPress", true);
+					target.SendMessage("OnPress", false);
+					target.SendMessage("OnClick");
+				}
+				else
+				{
+					target.SendMessage("OnMouseDown");
+					target.SendMessage("OnMouseUp");
+				}
+				break;
+			case "drag":
+				Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+				target.SendMessage("OnMouseDown");
+				Input.mousePosition = Input.mousePosition + new Vector3(float.Parse(rest, CultureInfo.InvariantCulture), 0, 0);
+				target.SendMessage("OnMouseDrag");
+				break;
+			case "slide":
+				target.GetComponent<UISlider>().sliderValue = float.Parse(rest, CultureInfo.InvariantCulture);
+				target.SendMessage("OnDrag", new Vector2());
+				target.SendMessage("OnPress", false);
+				break;
+			case "type":
+				target.GetComponent<UIInput>().text = rest;
+				target.SendMessage("OnSubmit");
+				break;
+			case "select":
+				target.GetComponent<UIPopupList>().selection = rest;
+				break;
+			case "send":
+				string[] parts = rest.Split(' ', 2);
+				target.SendMessage(parts[0], parts.Length > 1 ? parts[1] : null);
+				break;
+			default:
+				return "unknown command " + command + "\n";
+		}
+		Engine.Frame();
+		return "";
+	}
+
+	/// <summary>The open dialog, then every active TextMesh and UILabel text.</summary>
+	public static string Show()
+	{
+		StringBuilder text = new StringBuilder();
+		PopupDialog popup = PopupDialog.instance;
+		bool open = popup != null && popup.gameObject.activeInHierarchy && popup.dialog != null;
+		text.AppendLine("dialog: " + (open ? popup.dialog.name : "none"));
+		foreach (GameObject o in Engine.Objects())
+		{
+			if (o.GetComponent<TextMesh>() != null)
+				text.AppendLine(o.name + ": " + o.GetComponent<TextMesh>().text);
+			if (o.GetComponent<UILabel>() != null)
+				text.AppendLine(o.name + ": " + o.GetComponent<UILabel>().text);
+		}
+		return text.ToString();
+	}
+}
