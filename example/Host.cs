@@ -20,11 +20,10 @@ public static class Host
 	/// <summary>Runs one command; returns what it shows.</summary>
 	public static string Execute(string line)
 	{
-		string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
 			return "";
 		string command = words[0];
-		string rest = words.Length > 2 ? words[2] : "";
 		if (command == "show")
 			return Show();
 		if (command == "wait")
@@ -32,9 +31,16 @@ public static class Host
 			Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 			return "";
 		}
-		GameObject target = words.Length > 1 ? GameObject.Find(words[1]) : null;
+		// The object's name may hold spaces: the longest run of words naming an active object.
+		GameObject target = null;
+		string rest = "";
+		for (int k = words.Length; k > 1 && target == null; k--)
+		{
+			target = GameObject.Find(string.Join(" ", words, 1, k - 1));
+			rest = string.Join(" ", words, k, words.Length - k);
+		}
 		if (target == null)
-			return "no active object " + (words.Length > 1 ? words[1] : "named") + "\n";
+			return "no active object " + string.Join(" ", words, 1, words.Length - 1) + "\n";
 		switch (command)
 		{
 			case "tap":

@@ -12,7 +12,7 @@ public static class BonusAwardManager {
 	public const int firstMilestone = 10000;
 	public const int rateMeFromLevel = 3;
 	
-	static string dataLoadDay;
+	internal static string dataLoadDay;
 	
 	static string today {
 		get { return DateTime.Now.ToString("yyyy-MM-dd"); }

@@ -227,9 +227,9 @@ public class ServerManager : MonoBehaviour
             Debug.Log(e.Message);
         }
         SlotsManager.instance.LoadStats();
+        gotInfo = true;
         if (submit)
             SaveUser();
-        gotInfo = true;
     }
 
     // This is similar to getting user scores, but it's simply getting the max level of each user.

@@ -412,6 +412,7 @@ public class SlotsManager : MonoBehaviour {
 			if(PlayerPrefs.HasKey("isFirst") == false && creditAmt == 0){
 				PlayerPrefs.SetString("isFirst", "no");
 				creditAmt = 1000;
+				PlayerPrefs.SetInt("credit", creditAmt);
 			}
 		}catch(Exception e){
 			Debug.Log(e.Message);

@@ -27,6 +27,16 @@ namespace UnityEngine
 		/// <summary>The scene's active objects, in the order they were made.</summary>
 		public static GameObject[] Objects() { return objects.Where(o => o.activeInHierarchy).ToArray(); }
 
+		/// <summary>A new start of the player: the clock back to 0, no scene.</summary>
+		public static void Reset()
+		{
+			objects.Clear();
+			coroutines.Clear();
+			destroyQueue.Clear();
+			pendingLevel = null;
+			time = 0;
+		}
+
 		public static void Register(string sceneName, Action build) { scenes[sceneName] = build; }
 
 		/// <summary>Destroys the scene's objects, builds the named scene, then wakes its active objects.</summary>
