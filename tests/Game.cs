@@ -19,6 +19,9 @@ static class Game
 		return dir;
 	}
 
+	/// <summary>The game server the game talks to: none unless a test starts one.</summary>
+	public static string ServerUrl = "http://localhost:1";
+
 	static Game()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "slots-tests-" + Environment.ProcessId + ".json"));
@@ -33,6 +36,7 @@ static class Game
 			PlayerPrefs.DeleteAll();
 		if (prefs != null)
 			prefs();
+		GameManager.serverUrl = ServerUrl;
 		FB.Reset();
 		FB.Canvas.answerPaid = false;
 		Unibiller.answerPaid = false;

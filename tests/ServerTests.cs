@@ -18,10 +18,14 @@ public class ServerTests : IDisposable
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		server = new GameServer("http://localhost:" + port + "/");
-		GameManager.serverUrl = "http://localhost:" + port;
+		Game.ServerUrl = GameManager.serverUrl = "http://localhost:" + port;
 	}
 
-	public void Dispose() { server.Stop(); }
+	public void Dispose()
+	{
+		server.Stop();
+		Game.ServerUrl = "http://localhost:1";
+	}
 
 	static string Post(string path, params (string, object)[] fields)
 	{
