@@ -119,5 +119,6 @@ public class itemSelBtn : MonoBehaviour {
 			child.enabled = selected;
 			Debug.Log("Start Game with Loaded Powerup: "+items.Count);
 		}
+		this.selected = selected;
 	}
 }
