@@ -68,9 +68,8 @@ public class SocialManager : MonoBehaviour {
 	}
 	
 	void ProfileCallback(FBResult result) {
-		var me = Json.Deserialize(result.Text) as Dictionary<string, object>;
-		if(result.Error != null || me == null) {
-			Debug.Log("Profile failed: " + result.Error);
+		var me = answer(result, "Profile");
+		if(me == null) {
 			return;
 		}
 		userHash.Clear();
@@ -80,9 +79,8 @@ public class SocialManager : MonoBehaviour {
 	}
 	
 	void FriendsCallback(FBResult result) {
-		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
-		if(result.Error != null || dict == null) {
-			Debug.Log("Friends failed: " + result.Error);
+		var dict = answer(result, "Friends");
+		if(dict == null) {
 			return;
 		}
 		appFriends = (List<object>)dict["data"];
@@ -96,6 +94,16 @@ public class SocialManager : MonoBehaviour {
 		ServerManager.instance.LoadLevelStatus();
 		ServerManager.instance.LoadScore();
 		GetAppRequests();
+	}
+	
+	/// <summary>The graph's answer as JSON, or null (logged) when it failed.</summary>
+	static Dictionary<string, object> answer(FBResult result, string what) {
+		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+		if(result.Error != null || dict == null) {
+			Debug.Log(what + " failed: " + result.Error);
+			return null;
+		}
+		return dict;
 	}
 	
 	UserModel addUser(Dictionary<string, object> entry) {
@@ -141,9 +149,8 @@ public class SocialManager : MonoBehaviour {
 	}
 	
 	void AppRequestsCallback(FBResult result) {
-		var dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
-		if(result.Error != null || dict == null) {
-			Debug.Log("App requests failed: " + result.Error);
+		var dict = answer(result, "App requests");
+		if(dict == null) {
 			return;
 		}
 		appRequestHash.Clear();
