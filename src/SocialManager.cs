@@ -115,9 +115,10 @@ public class SocialManager : MonoBehaviour {
 		return u;
 	}
 	
-	/// <summary>One row a friend, named after the friend, in each request dialog's table.</summary>
+	/// <summary>One row a friend, named after the friend, in each request dialog's table, in place of the old rows.</summary>
 	void showFriends() {
 		foreach(GameObject table in playerTables) {
+			clearRows(table);
 			foreach(UserModel u in userModels) {
 				if(u != profile) {
 					GameObject row = makeRow(playerRow, table, u.userName, "PlayerFrameCheckbox", "name", u.userName);

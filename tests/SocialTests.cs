@@ -113,8 +113,10 @@ public class SocialTests
 	public void AChallengeSendsThePlayersCreditToTheFriends()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap challengeBtn");
+		Game.Run("tap closeBtn", "tap challengeBtn", "send PopupDialog ShowAskGoldDialog");
 		Assert.True(FB.IsLoggedIn);
+		Assert.Equal(3, Rows("PlayerTable").Length);
+		Game.Run("tap closeBtn");
 		Game.Run("tap challengeBtn");
 		Assert.Contains("\"to\":[\"2001\",\"2002\",\"2003\"],\"message\":\"Pat Player has 1000 gold in " + SlotsManager.GameTitle, Sent());
 	}
