@@ -36,7 +36,7 @@ public static class Host
 		string rest = "";
 		for (int k = words.Length; k > 1 && target == null; k--)
 		{
-			target = GameObject.Find(string.Join(" ", words, 1, k - 1));
+			target = Find(string.Join(" ", words, 1, k - 1));
 			rest = string.Join(" ", words, k, words.Length - k);
 		}
 		if (target == null)
@@ -89,9 +89,8 @@ public static class Host
 	public static string Show()
 	{
 		StringBuilder text = new StringBuilder();
-		PopupDialog popup = PopupDialog.instance;
-		bool open = popup != null && popup.gameObject.activeInHierarchy && popup.dialog != null;
-		text.AppendLine("dialog: " + (open ? popup.dialog.name : "none"));
+		GameObject dialog = OpenDialog();
+		text.AppendLine("dialog: " + (dialog != null ? dialog.name : "none"));
 		foreach (GameObject o in Engine.Objects())
 		{
 			if (o.GetComponent<TextMesh>() != null)
@@ -100,5 +99,18 @@ public static class Host
 				text.AppendLine(o.name + ": " + o.GetComponent<UILabel>().text);
 		}
 		return text.ToString();
+	}
+
+	static GameObject OpenDialog()
+	{
+		PopupDialog popup = PopupDialog.instance;
+		return popup != null && popup.gameObject.activeInHierarchy ? popup.dialog : null;
+	}
+
+	/// <summary>The active object of that name in the open dialog, else in the scene.</summary>
+	static GameObject Find(string name)
+	{
+		GameObject dialog = OpenDialog();
+		return (dialog == null ? null : Engine.Objects().FirstOrDefault(o => o.name == name && o.transform.IsChildOf(dialog.transform))) ?? GameObject.Find(name);
 	}
 }

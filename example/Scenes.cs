@@ -78,7 +78,6 @@ public static class Scenes
 		slots.audioBgm2 = Audio(slotsObj, true);
 		slots.audioBgm3 = Audio(slotsObj, true);
 		slots.audioSpinBgm = Audio(slotsObj, true);
-		slots.audioTitleBgm = Audio(slotsObj, true);
 		slots.audioBigWin = Audio(slotsObj);
 		slots.audioClick = Audio(slotsObj);
 		slots.audioLever = Audio(slotsObj);
@@ -105,7 +104,8 @@ public static class Scenes
 		Add<fbBonusBtn>("fbBonusBtn");
 
 		titleScreen title = Obj("titleScreen").AddComponent<titleScreen>();
-		title.titleBGM = Audio(title.gameObject, true);
+		// One title track: PopupDialog plays it through SlotsManager, titleScreen stops it.
+		title.titleBGM = slots.audioTitleBgm = Audio(title.gameObject, true);
 		title.cysaVik = Audio(title.gameObject, true);
 		title.titleClick = Audio(title.gameObject);
 		title.loading = Obj("loading", title.gameObject);
@@ -114,8 +114,7 @@ public static class Scenes
 
 		GameObject map = Obj("map");
 		map.AddComponent<UISprite>();
-		// Disabled, as SlotsManager already opens the title dialog of this scene.
-		map.AddComponent<MapManager>().enabled = false;
+		map.AddComponent<MapManager>();
 		GameObject leaderboard = title.leaderboard = Obj("leaderboard");
 		Add<leaderBoardLeftBtn>("leaderLeftBtn", leaderboard);
 		Add<leaderBoardRightBtn>("leaderRightBtn", leaderboard);
@@ -124,10 +123,10 @@ public static class Scenes
 		GameObject prefabs = Obj("prefabs");
 		prefabs.SetActive(false);
 		GameObject playerRow = Add<playerSelBtn>("playerRow", prefabs).gameObject;
-		Add<UISprite>("playerSelected", playerRow);
+		Add<UISprite>("playerSelected", playerRow).enabled = false;
 		Labels(playerRow, "name");
 		GameObject mailRow = Add<msgSelBtn>("mailRow", prefabs).gameObject;
-		Add<UISprite>("reqSelected", mailRow);
+		Add<UISprite>("reqSelected", mailRow).enabled = false;
 		Labels(mailRow, "msg");
 
 		SocialManager social = Obj("SocialManager").AddComponent<SocialManager>();

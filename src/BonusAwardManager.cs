@@ -65,13 +65,16 @@ public static class BonusAwardManager {
 		return true;
 	}
 	
-	/// <summary>The first time the credit reaches 10,000, then 100,000 and so on, a tenth of it is given.</summary>
+	/// <summary>
+	/// The first time the credit reaches 10,000, then 100,000 and so on up to 1,000,000,000, a tenth
+	/// of it is given. No larger milestone fits an int: int.MaxValue marks the awards done.
+	/// </summary>
 	public static bool checkAchievementBonus() {
 		int milestone = PlayerPrefs.GetInt("achievement", firstMilestone);
-		if(SlotsManager.instance.creditAmt < milestone) {
+		if(milestone == int.MaxValue || SlotsManager.instance.creditAmt < milestone) {
 			return false;
 		}
-		PlayerPrefs.SetInt("achievement", milestone * 10);
+		PlayerPrefs.SetInt("achievement", milestone > int.MaxValue / 10 ? int.MaxValue : milestone * 10);
 		SlotsManager.instance.giveBonusCredits(milestone / 10);
 		PopupDialog.instance.ShowAwardMsgDialog();
 		return true;

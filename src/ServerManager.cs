@@ -10,7 +10,7 @@ public class ServerManager : MonoBehaviour
 {
     public static ServerManager instance;
 
-    private bool gotInfo = false;
+    internal static bool gotInfo = false;
     // Use this for initialization
     
     void Awake()

@@ -71,6 +71,8 @@ public class SlotsResults {
 	}
 	
 	public SlotsResultData proc_spin(SlotsResultData data) {
+		// A new spin starts a fresh bonus round, even if the last one was collected before it ended.
+		bonusValues = null;
 		data.slotsResultSet = new int[reelCount * rowCount];
 		for(int i=0; i<data.slotsResultSet.Length; i++) {
 			data.slotsResultSet[i] = Random.Range(0, symbolCount);

@@ -40,7 +40,7 @@ public class SocialManager : MonoBehaviour {
 	public GameObject mapFrame;
 	
 	int leaderStart;
-	bool rankByLevel;
+	static bool rankByLevel;
 	List<GameObject> mapFrames = new List<GameObject>();
 	
 	void Awake() {
@@ -48,9 +48,10 @@ public class SocialManager : MonoBehaviour {
 	}
 	
 	void Start() {
-		// Back from a bonus the player is still logged in: the new scene gets the known friends.
+		// Back from a bonus the player is still logged in: the new scene gets the known friends and ranking.
 		if(FB.IsLoggedIn) {
 			showFriends();
+			showLeaderBoard();
 		}
 	}
 	
@@ -92,7 +93,6 @@ public class SocialManager : MonoBehaviour {
 		ServerManager.instance.loadUserFromServer();
 		profile.GetIdsForBusiness();
 		ServerManager.instance.LoadLevelStatus();
-		ServerManager.instance.LoadScore();
 		GetAppRequests();
 	}
 	

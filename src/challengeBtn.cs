@@ -8,11 +8,9 @@ public class challengeBtn : MonoBehaviour {
 	}
 	
 	
-	/// <summary>
-	/// Unlike the other buttons this ignores the flag, so it runs on release as well as press.
-	/// </summary>
 	void OnPress(bool press){
-		OnMouseDown();
+		if(press)
+			OnMouseDown();
 	}
 	
 	void OnMouseDown(){

@@ -49,6 +49,7 @@ public class msgSelBtn : MonoBehaviour {
 		// Requires a child named "reqSelected" with a UISprite.
 		UISprite child = transform.FindChild("reqSelected").gameObject.GetComponent<UISprite>();
 		child.enabled = selected;
+		this.selected = selected;
 	}
 
 

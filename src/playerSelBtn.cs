@@ -56,6 +56,7 @@ public class playerSelBtn : MonoBehaviour {
 		}
 		UISprite child = transform.FindChild("playerSelected").gameObject.GetComponent<UISprite>();
 		child.enabled = selected;
+		this.selected = selected;
 	}
 
 

@@ -13,7 +13,7 @@ public class AwardTests
 		Assert.Equal(new[] { 5, 15, 100, 100 }, new[] { 0, 2, 19, 30 }.Select(BonusAwardManager.getLineUnlockForLevel));
 		Game.Start(prefs: () => PlayerPrefs.SetInt("bonus", 250));
 		Assert.Equal(15, Game.Slots.betLines);
-		Game.Run("tap closeBtn", "send SlotsManager setLine 40");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager setLine 40");
 		Assert.Equal(15, Game.Slots.betLines);
 		Game.Run("send SlotsManager incLine");
 		Assert.Equal(1, Game.Slots.betLines);
@@ -25,7 +25,7 @@ public class AwardTests
 	public void TheTimedBonusAddsPointsAndGivesTheDailyBonusOnceADay()
 	{
 		Game.Start(2);
-		Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
 		Assert.Equal("dailyBonusDialog", Game.Dialog);
 		Assert.Equal(Game.Today, PlayerPrefs.GetString("dailyBonusDate"));
 		int credit = Game.Slots.creditAmt;
@@ -35,7 +35,7 @@ public class AwardTests
 		Assert.Equal(credit, Game.Slots.creditAmt);
 
 		Game.Start(2, keepPrefs: true);
-		Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
 		Assert.Null(Game.Dialog);
 	}
 
@@ -43,7 +43,7 @@ public class AwardTests
 	public void TheTimedBonusGivesTheLevelBonusThenTheRateMeDialog()
 	{
 		Game.Start(2, prefs: () => { PlayerPrefs.SetString("dailyBonusDate", Game.Today); PlayerPrefs.SetInt("bonus", 350); PlayerPrefs.SetInt("levelBonus", 2); });
-		Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 0.5");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 0.5");
 		int credit = Game.Slots.creditAmt;
 		Game.Run("wait 8");
 		Assert.Equal("bonusLevelDialog", Game.Dialog);
@@ -86,13 +86,20 @@ public class AwardTests
 		Assert.False(BonusAwardManager.checkAchievementBonus());
 		Assert.Equal(100000, PlayerPrefs.GetInt("achievement"));
 		Assert.Equal("awardMsgDialog", Game.Dialog);
+		// 1,000,000,000 is the last milestone an int holds.
+		PlayerPrefs.SetInt("achievement", 1000000000);
+		Game.Slots.creditAmt = 1500000000;
+		Assert.True(BonusAwardManager.checkAchievementBonus());
+		Assert.Equal(1600000000, Game.Slots.creditAmt);
+		Game.Slots.creditAmt = int.MaxValue;
+		Assert.False(BonusAwardManager.checkAchievementBonus());
 	}
 
 	[Fact]
 	public void TheTimedBonusFetchesAppRequestsWhenLoggedIn()
 	{
 		Game.Start(2, prefs: () => PlayerPrefs.SetString("dailyBonusDate", Game.Today));
-		Game.Run("tap closeBtn", "tap askLifeBtn", "send SlotsManager doSingleSpin", "wait 8");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "send SlotsManager doSingleSpin", "wait 8");
 		Assert.Null(Game.Dialog);
 		Game.Run("wait 370");
 		Assert.Equal("yourMsgDialog", Game.Dialog);
@@ -102,7 +109,7 @@ public class AwardTests
 	public void TheBonusMeterOpensTheBonusLevelDialogWithItsStats()
 	{
 		Game.Start(prefs: () => PlayerPrefs.SetInt("bonus", 345));
-		Game.Run("tap closeBtn", "tap bonusMeterBtn");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap bonusMeterBtn");
 		Assert.Equal("bonusLevelDialog", Game.Dialog);
 		Assert.Equal(("Level 3", "20 lines unlocked", "55 points to level 4"), (Game.Text("meterLevelText"), Game.Text("meterLinesText"), Game.Text("meterNextText")));
 	}
@@ -111,7 +118,7 @@ public class AwardTests
 	public void OptionsToggleMusicSetAndKeepTheVolumeAndSetTheEffects()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap optionsBtn", "tap audioBtn");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap optionsBtn", "tap audioBtn");
 		Assert.True(Game.Slots.audioBgm.mute);
 		Game.Run("tap audioBtn");
 		Assert.False(Game.Slots.audioBgm.mute);
@@ -136,7 +143,7 @@ public class AwardTests
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
-		try { Game.Run("tap closeBtn", "send PopupDialog ShowRateMeMsgDialog", "tap rateAppBtn"); }
+		try { Game.Run("tap closeBtn", "tap closeBtn", "send PopupDialog ShowRateMeMsgDialog", "tap rateAppBtn"); }
 		finally { Console.SetOut(console); }
 		return output.ToString();
 	}

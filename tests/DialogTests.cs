@@ -12,7 +12,8 @@ public class DialogTests
 	{
 		Game.Start();
 		titleScreen title = titleScreen.instance;
-		Game.Run("tap closeBtn", "send titleScreen ShowCredits");
+		Assert.True(title.titleBGM.isPlaying);
+		Game.Run("tap closeBtn", "tap closeBtn", "send titleScreen ShowCredits");
 		Assert.True(title.cysaVik.isPlaying && !title.titleBGM.isPlaying);
 		Assert.True(Find("titleCredits").renderer.enabled);
 		Game.Run("send titleScreen HideCredits");
@@ -39,27 +40,24 @@ public class DialogTests
 	public void TheMapPlacesFramesAndShowsTheTitleOnlyInTheFirstSeconds()
 	{
 		Game.Start(prefs: () => { PlayerPrefs.SetString("isFirst", "no"); PlayerPrefs.SetInt("credit", 4321); });
+		// SlotsManager and MapManager each open the title dialog in the first ten seconds.
+		Game.Run("tap closeBtn");
+		Assert.Equal("titleDialog", Game.Dialog);
 		Game.Run("tap closeBtn", "tap askLifeBtn", "wait 11");
-		Game.Slots.creditAmt = 1;
-		MapManager map = Find("map").GetComponent<MapManager>();
-		map.enabled = true;
+		Application.LoadLevel("Slots100");
 		Game.Run("wait 0.1");
 		Assert.Null(Game.Dialog);
-		Assert.True(Game.Slots.audioBgm.isPlaying);
+		Assert.True(Game.Slots.audioBgm.isPlaying && !Game.Slots.audioTitleBgm.isPlaying);
 		Assert.Equal(4321, Game.Slots.creditAmt);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("PlayerFrame").Length);
-
-		Game.Start();
-		Find("map").GetComponent<MapManager>().enabled = true;
-		Game.Run("tap closeBtn", "wait 0.1");
-		Assert.Equal("titleDialog", Game.Dialog);
+		Assert.Contains("name: 1. Ann Archer\nscore: Level 1\n", Game.Run("show"));
 	}
 
 	[Fact]
 	public void DialogsStackLastInFirstOutAndTheLastCloseTurnsTheMapCameraBackOn()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn");
+		Game.Run("tap closeBtn", "tap closeBtn");
 		GameObject mapCam = Find("Map Cam");
 		Game.Run("tap getGoldBtn");
 		Assert.Equal("getGoldDialog", Game.Dialog);
@@ -87,7 +85,7 @@ public class DialogTests
 	public void TheMessageDialogWaitsTenSecondsAfterALevelLoad()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "wait 9", "send PopupDialog ShowChkMsgDialog");
+		Game.Run("tap closeBtn", "tap closeBtn", "wait 9", "send PopupDialog ShowChkMsgDialog");
 		Assert.Null(Game.Dialog);
 		Assert.True(Find("Map Cam").activeSelf);
 		Game.Run("wait 1.1", "send PopupDialog ShowChkMsgDialog");
@@ -98,7 +96,7 @@ public class DialogTests
 	public void LevelDialogsShowTheirTextsAndStars()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn");
+		Game.Run("tap closeBtn", "tap closeBtn");
 		PopupDialog.instance.ShowStartGameDialog("Level 4", "Target 300", "Clear the reels", 2);
 		Assert.Equal(("Level 4", "Target 300", "Clear the reels"), (Game.Text("gameObjLevelText"), Game.Text("gameObjTargetText"), Game.Text("gameObjText")));
 		Assert.Equal(new[] { true, true, false }, new[] { 1, 2, 3 }.Select(i => Find("sgstar" + i).renderer.enabled));
@@ -115,7 +113,7 @@ public class DialogTests
 	public void GivingUpOnOutOfMovesOrTimeOpensGameFailedWithTheSameTexts()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn");
+		Game.Run("tap closeBtn", "tap closeBtn");
 		PopupDialog.instance.ShowOutOfMovesDialog("Level 2", "Target 90", "No moves left", 1);
 		Assert.Equal(("Level 2", "No moves left"), (Game.Text("gameObjLevelText"), Game.Text("gameObjText")));
 		Game.Run("tap Giveup Button");

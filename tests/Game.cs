@@ -54,6 +54,7 @@ static class Game
 		msgSelBtn.requests.Clear();
 		itemSelBtn.items.Clear();
 		BonusAwardManager.dataLoadDay = null;
+		ServerManager.gotInfo = false;
 		Engine.Reset();
 		Host.Start(platform);
 	}

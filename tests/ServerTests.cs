@@ -37,7 +37,7 @@ public class ServerTests : IDisposable
 
 	static string User() { return Post("/s3/user", ("fb_id", "1000")); }
 
-	static void Login() { Game.Run("tap closeBtn", "tap askLifeBtn", "wait 1"); }
+	static void Login() { Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "wait 1"); }
 
 	[Fact]
 	public void LoadingTheUserTakesHigherServerValuesAndPostsBackHigherLocalOnes()
@@ -65,13 +65,18 @@ public class ServerTests : IDisposable
 		string me = null;
 		FB.API("/me", Facebook.HttpMethod.GET, r => me = r.Text);
 		Assert.Contains("\"score\":" + Game.Slots.creditAmt, me);
+
+		// The load done before a scene load still lets the next spin save the user.
+		Application.LoadLevel("Slots100");
+		Game.Run("wait 0.1", "send SlotsManager doSingleSpin", "wait 8");
+		Assert.Contains("\"score\":" + Game.Slots.creditAmt + ",", User());
 	}
 
 	[Fact]
 	public void BeforeTheFirstLoadASaveLinksTheUserOnceADay()
 	{
 		Game.Start(2, prefs: () => PlayerPrefs.SetString("dailyBonusDate", Game.Today));
-		Game.Run("tap closeBtn");
+		Game.Run("tap closeBtn", "tap closeBtn");
 		FB.Login("", r => { });
 		BonusAwardManager.checkDailyDataLoad();
 		SocialManager.profile = new UserModel("1000", "Pat Player", "", 0);

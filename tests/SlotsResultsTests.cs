@@ -83,8 +83,12 @@ public class SlotsResultsTests
 			Assert.Equal(values.Sum() * 5, data.totalWinAmount);
 			Assert.Equal(Enumerable.Range(0, picks), data.slotsBonusLineNumbers.Take(picks));
 
-			SlotsResultData again = new SlotsResults().proc_bonus(new SlotsResultData { slotsBonusSelectedItem = 0, betAmount = 5, testBonus = seed });
-			Assert.Equal(values[0], again.slotsBonusLineValues[0]);
+			// Left after one pick, the round starts again from nothing on the next spin.
+			SlotsResults left = new SlotsResults();
+			left.proc_bonus(new SlotsResultData { slotsBonusSelectedItem = 0, betAmount = 5, testBonus = seed });
+			left.proc_spin(new SlotsResultData { betLines = 1, betAmount = 1 });
+			SlotsResultData again = left.proc_bonus(new SlotsResultData { slotsBonusSelectedItem = 0, betAmount = 5, testBonus = seed });
+			Assert.Equal((1, values[0] * 5), (again.slotsBonusRound, again.totalWinAmount));
 		}
 	}
 }

@@ -20,7 +20,7 @@ public class SlotsTests
 		Game.Start();
 		Assert.Contains("dialog: titleDialog\n", Game.Run("show"));
 		Assert.Contains("Credit Text: 1000\n", Game.Run("show"));
-		Assert.Contains("dialog: none\n", Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 10", "show"));
+		Assert.Contains("dialog: none\n", Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 10", "show"));
 		int saved = PlayerPrefs.GetInt("credit");
 		Assert.NotEqual(1000, saved);
 
@@ -56,7 +56,7 @@ public class SlotsTests
 	public void SpinTakesTheBetStopsTheReelsShowsTheResultAndPaysTheWin()
 	{
 		Game.Start(7, prefs: () => { NoAwards(); PlayerPrefs.SetInt("bonus", 1900); });
-		Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 0.5");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 0.5");
 		Assert.Equal("0", Game.Text("Credit Text"));
 
 		Game.Run("wait 10");
@@ -78,7 +78,7 @@ public class SlotsTests
 	public void SpinWithTooLittleCreditOpensGetGoldAndTakesNothing()
 	{
 		Game.Start(prefs: () => { PlayerPrefs.SetString("isFirst", "no"); PlayerPrefs.SetInt("credit", 10); });
-		Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 1");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 1");
 		Assert.Equal("getGoldDialog", Game.Dialog);
 		Assert.Equal(10, Game.Slots.creditAmt);
 		Assert.False(Game.Slots.isSpinning);
@@ -88,7 +88,7 @@ public class SlotsTests
 	public void MaxBetSetsUnlockedLinesAndTenTimesDenomination_AutoSpinKeepsSpinningUntilOff()
 	{
 		Game.Start(2, prefs: () => { NoAwards(); PlayerPrefs.SetInt("bonus", 250); });
-		Game.Run("tap closeBtn", "send SlotsManager incCur", "send SlotsManager doMaxSpin", "wait 0.5");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager incCur", "send SlotsManager doMaxSpin", "wait 0.5");
 		Assert.Equal(15, Game.Slots.betLines);
 		Assert.Equal(50, Game.Slots.betAmt);
 		Assert.False(Game.Slots.isSpinning);
@@ -118,7 +118,7 @@ public class SlotsTests
 	public void BetLinesAndDenominationWrapAndPaytableShows()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "send SlotsManager incBet");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager incBet");
 		Assert.Equal("1", Game.Text("Bet Text"));
 		Game.Run("send SlotsManager decBet");
 		Assert.Equal("10", Game.Text("Bet Text"));
@@ -140,7 +140,7 @@ public class SlotsTests
 	public void BonusSymbolsLoadTheBonusWherePicksPayIntoTheCreditKeptBackInTheSlots()
 	{
 		Game.Start(1, prefs: NoAwards);
-		Game.Run("tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
 		Assert.Equal("Bonus3", Application.loadedLevelName);
 		int start = Bonus1Manager.instance.creditAmt;
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,7 +15,12 @@ public class SocialTests
 	public void ASocialButtonLogsInAndLoadsFriendsIntoModelsRowsAndHidesTheFacebookBadge()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap askLifeBtn");
+		TextWriter console = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "wait 1"); }
+		finally { Console.SetError(console); }
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.True(FB.IsLoggedIn);
 		Assert.Equal(new[] { "Pat Player", "Ann Archer", "Ben Baker", "Cara Cole" }, SocialManager.userModels.Select(u => u.userName));
 		Assert.Equal("1000", SocialManager.profile.fb_id);
@@ -24,34 +30,38 @@ public class SocialTests
 		Assert.Equal("playerRequestDialog", Game.Dialog);
 		Assert.Equal("Ask for Life", Game.Text("reqBoxTitle"));
 		Assert.Equal(new[] { "Ann Archer", "Ben Baker", "Cara Cole" }, Rows("PlayerTable"));
+		Assert.False(GameObject.Find("playerSelected").GetComponent<UISprite>().enabled);
 	}
 
 	[Fact]
 	public void CheckedMessagesAreAcceptedByTypeAndDeleted()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap checkMailBtn", "tap checkMailBtn");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap checkMailBtn", "tap checkMailBtn");
 		Assert.Null(Game.Dialog);
-		Game.Run("wait 10", "tap checkMailBtn");
+		Game.Run("wait 10");
+		// Fetched again, the rows come after the friends' map frames of the same names; a tap goes
+		// to the row of the open dialog.
+		SocialManager.instance.GetAppRequests();
+		Game.Run("wait 0.1");
 		Assert.Equal("yourMsgDialog", Game.Dialog);
 		Assert.Equal(new[] { "Ann Archer", "Cara Cole" }, Rows("MailTable"));
-		Game.Run("tap checkAllMailBtn", "tap Cara Cole", "tap Cara Cole");
-		Assert.Equal(2, msgSelBtn.requests.Distinct().Count());
+		Game.Run("tap checkAllMailBtn", "tap Ann Archer");
+		Assert.Equal(new[] { "3002" }, msgSelBtn.requests);
 
 		Game.Run("tap sendMsgButton", "wait 3");
 		Assert.Null(Game.Dialog);
 		Assert.Equal(1000 + AppRequest.giftGold, Game.Slots.creditAmt);
-		Assert.Contains("\"to\":[\"2001\"],\"message\":\"Here is some gold for you!\",\"data\":\"2\"", Sent());
-		Assert.DoesNotContain("\"to\":[\"2003\"]", Sent());
+		Assert.Equal("[]", Sent());
 		SocialManager.instance.GetAppRequests();
-		Assert.Empty(SocialManager.appRequestHash);
+		Assert.Equal(new[] { "3001" }, SocialManager.appRequestHash.Keys);
 	}
 
 	[Fact]
 	public void RequestButtonsActOnThePendingRequest()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap checkMailBtn", "wait 10", "tap checkMailBtn");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap checkMailBtn", "wait 10", "tap checkMailBtn");
 		Assert.Equal(("3001", "2001"), (SocialManager.instance.requestId, SocialManager.instance.requestFriendId));
 		Game.Run("tap acceptRequestBtn");
 		Assert.Contains("\"to\":[\"2001\"]", Sent());
@@ -67,8 +77,10 @@ public class SocialTests
 	public void FriendsAreCheckedFilteredAndSentTheChosenRequest()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap askLifeBtn", "send PopupDialog ShowGiveGoldDialog", "tap checkAllBtn");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "send PopupDialog ShowGiveGoldDialog", "tap checkAllBtn");
 		Assert.Equal(new[] { "2001", "2002", "2003" }, playerSelBtn.players);
+		Game.Run("tap Ann Archer");
+		Assert.Equal(new[] { "2002", "2003" }, playerSelBtn.players);
 		Game.Run("tap checkAllBtn");
 		Assert.Empty(playerSelBtn.players);
 		Game.Run("tap Ann Archer", "type searchInput BEN");
@@ -95,7 +107,7 @@ public class SocialTests
 		Assert.Equal(new[] { "Ask for Gold", "Give Gold", "Give Life", "Ask for Life", "Give Help with Level", "Ask for Help with Level" },
 			Enumerable.Range(1, 6).Select(t => AppRequest.getAppRequestMsg(t).title));
 		Game.Start();
-		Game.Run("tap closeBtn", "tap askLifeBtn");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn");
 		foreach (int type in new[] { 4, 6, 3 })
 		{
 			AppRequest req = AppRequest.getAppRequestMsg(type);
@@ -113,11 +125,12 @@ public class SocialTests
 	public void AChallengeSendsThePlayersCreditToTheFriends()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap challengeBtn", "send PopupDialog ShowAskGoldDialog");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap challengeBtn", "send PopupDialog ShowAskGoldDialog");
 		Assert.True(FB.IsLoggedIn);
 		Assert.Equal(3, Rows("PlayerTable").Length);
 		Game.Run("tap closeBtn");
 		Game.Run("tap challengeBtn");
+		Assert.Single(Sent().Split("\"data\":\"challenge\"").Skip(1));
 		Assert.Contains("\"to\":[\"2001\",\"2002\",\"2003\"],\"message\":\"Pat Player has 1000 gold in " + SlotsManager.GameTitle, Sent());
 	}
 
@@ -133,7 +146,7 @@ public class SocialTests
 			Game.Start();
 			System.Environment.SetEnvironmentVariable("FB_DATA", path);
 			FB.Reset();
-			Game.Run("tap closeBtn", "tap askLifeBtn");
+			Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn");
 		}
 		finally { File.Delete(path); }
 		for (int i = 0; i < 6; i++)
@@ -154,7 +167,7 @@ public class SocialTests
 	public void MapFramesStandAtTheFriendsLevelsAndHide()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap askLifeBtn", "wait 0.1");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "wait 0.1");
 		// Without a server's levels, the friends with gold stand at level 1.
 		GameObject ann = GameObject.Find("Ann Archer");
 		Assert.Equal("PlayerFrame", ann.tag);

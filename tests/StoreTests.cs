@@ -8,7 +8,7 @@ public class StoreTests
 	public void TheBuyGoldAndSuccessDialogsShowEachPackagesPriceAndDescription()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "send PopupDialog ShowBuyGoldDialog");
+		Game.Run("tap closeBtn", "tap closeBtn", "send PopupDialog ShowBuyGoldDialog");
 		Assert.Contains("price: $1.99\ndesc: 10,000 Gold\nprice: $9.99\ndesc: 60,000 Gold\n", Game.Run("show"));
 		Assert.Equal("gold_500000", GameObject.Find("priceBtn3").GetComponent<dialogPriceBtn>().itemId);
 		Game.Run("send PopupDialog ShowPurchaseSuccessDialog");
@@ -19,7 +19,7 @@ public class StoreTests
 	public void OnTheDesktopAPriceButtonLogsInThenFacebookAnswersUnpaidAndTheCreditStays()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "send PopupDialog ShowBuyGoldDialog", "tap priceBtn1");
+		Game.Run("tap closeBtn", "tap closeBtn", "send PopupDialog ShowBuyGoldDialog", "tap priceBtn1");
 		Assert.True(FB.IsLoggedIn);
 		Assert.Equal("buyGoldDialog", Game.Dialog);
 		Game.Run("tap priceBtn1");
@@ -34,7 +34,7 @@ public class StoreTests
 		foreach (RuntimePlatform platform in new[] { RuntimePlatform.Android, RuntimePlatform.OSXEditor, RuntimePlatform.IPhonePlayer })
 		{
 			Game.Start(platform: platform);
-			Game.Run("tap closeBtn", "send PopupDialog ShowBuyGoldDialog", "tap priceBtn0");
+			Game.Run("tap closeBtn", "tap closeBtn", "send PopupDialog ShowBuyGoldDialog", "tap priceBtn0");
 			Assert.False(FB.IsLoggedIn);
 			Assert.Equal("popupMsgDialog", Game.Dialog);
 			Assert.Contains("10,000 Gold", Game.Text("msg"));
@@ -46,7 +46,7 @@ public class StoreTests
 	public void APaidPurchaseAddsThePackagesGoldAndOpensTheSuccessDialog()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap askLifeBtn", "send PopupDialog ShowBuyGoldDialog");
+		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "send PopupDialog ShowBuyGoldDialog");
 		FB.Canvas.answerPaid = true;
 		Game.Run("tap priceBtn0");
 		Assert.Equal(11000, Game.Slots.creditAmt);
@@ -55,7 +55,7 @@ public class StoreTests
 
 		Game.Start(platform: RuntimePlatform.Android);
 		Unibiller.answerPaid = true;
-		Game.Run("tap closeBtn", "send PopupDialog ShowBuyGoldDialog", "tap priceBtn1");
+		Game.Run("tap closeBtn", "tap closeBtn", "send PopupDialog ShowBuyGoldDialog", "tap priceBtn1");
 		Assert.Equal(61000, Game.Slots.creditAmt);
 		Assert.Equal("purchaseSuccessDialog", Game.Dialog);
 	}
@@ -64,7 +64,7 @@ public class StoreTests
 	public void APowerUpIsSelectedOnlyWhenOwnedElseItsBuyDialogOpens()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn");
+		Game.Run("tap closeBtn", "tap closeBtn");
 		PopupDialog.instance.ShowStartGameDialog("Level 1", "Target", "Objective", 1);
 		Game.Run("tap itemSelBtn");
 		Assert.Equal("powerupItemBuy", Game.Dialog);

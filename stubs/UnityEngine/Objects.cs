@@ -248,6 +248,9 @@ namespace UnityEngine
 		/// <summary>A direct child by name, active or not.</summary>
 		public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name && !c.gameObject.destroyed); }
 		public Transform FindChild(string name) { return Find(name); }
+
+		/// <summary>True for the transform itself and anything below it.</summary>
+		public bool IsChildOf(Transform parent) { return this == parent || (parentTransform != null && parentTransform.IsChildOf(parent)); }
 	}
 
 	public sealed class Coroutine
