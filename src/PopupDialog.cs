@@ -580,10 +580,10 @@ public class PopupDialog : MonoBehaviour
 		if (dialog != null) {
 		DialogEnabled = false;
 		dialog.SetActive(false);
-		// ShowDialog adds an AudioListener to each dialog it shows. It is removed here so the
-		// hidden dialog does not keep one while the restored dialog or the map camera adds its
-		// own.
-		Destroy(dialog.GetComponent<AudioListener>());
+		// ShowDialog adds an AudioListener to each dialog it shows. It is removed here, at once, so
+		// the hidden dialog does not keep one and the same dialog restored from the queue gets a
+		// new one.
+		DestroyImmediate(dialog.GetComponent<AudioListener>());
 			Debug.Log("Queue: "+dialogQueue.Count);
 			if (dialogQueue.Count > 0){
 				// The restored dialog passes through ShowDialog again, so it gets a new

@@ -220,6 +220,7 @@ public class ServerManager : MonoBehaviour
                 }
             }
             Debug.Log("Score: " + score + ", Gold: " + gold + ", Bonus" + bonus);
+            gotInfo = true;
 
         }
         catch (Exception e)
@@ -227,7 +228,6 @@ public class ServerManager : MonoBehaviour
             Debug.Log(e.Message);
         }
         SlotsManager.instance.LoadStats();
-        gotInfo = true;
         if (submit)
             SaveUser();
     }
@@ -558,14 +558,15 @@ public class ServerManager : MonoBehaviour
         Debug.Log("Loading Pic from Url");
         WWW www = new WWW(url);
         yield return www;
+        Texture2D texture = www.error == null ? www.texture : null;
         if (www != null && www.error == null)
-            if (www.texture != null)
-                if (www.texture.width > 50 && www.texture.height > 50)
+            if (texture != null)
+                if (texture.width > 50 && texture.height > 50)
                 {
 
                     try
                     {
-                        u.MyPictureCallback(url, www.texture);
+                        u.MyPictureCallback(url, texture);
                         GC.Collect();
                     }
                     catch (Exception e)

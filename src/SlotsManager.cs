@@ -1288,6 +1288,10 @@ public class SlotsManager : MonoBehaviour {
 	
 	IEnumerator SpinAction() {
 		
+		// The spin is resolved with the bet doSpin charged, even if the bet changes meanwhile.
+		int spinBetAmt = betAmt;
+		int spinBetLines = betLines;
+		
 		hasResult = false;
 		
 		audioSpinBgm.Play();
@@ -1316,16 +1320,16 @@ public class SlotsManager : MonoBehaviour {
 		
 		data = new SlotsResultData();
 		
-		data.betAmount = betAmt;
+		data.betAmount = spinBetAmt;
 		data.betUnit = curDenom;
-		data.betLines = betLines;
-		data.betCoins = betAmt;
-		data.totalBetAmount = totalBetAmt;
+		data.betLines = spinBetLines;
+		data.betCoins = spinBetAmt;
+		data.totalBetAmount = spinBetAmt * spinBetLines;
 		
-		int[] bets = new int[betLines];
+		int[] bets = new int[spinBetLines];
 		
-		for(int i=0; i < betLines; i++){
-			bets[i] = betAmt;
+		for(int i=0; i < spinBetLines; i++){
+			bets[i] = spinBetAmt;
 		}
 		
 		data.slotsLineBets = bets;
@@ -1335,10 +1339,9 @@ public class SlotsManager : MonoBehaviour {
 		
 		data = resultData;
 		
-		// The bonus increment uses winAmt, which still holds the previous spin's displayed win at
-		// this point, not data.totalWinAmount. It is always at least 1. Example: winAmt 50,
-		// totalBetAmt 20 gives ceil(2.5)+1 = 4.
-		bonusWinAmt = (int)Math.Ceiling((float)winAmt / (float)totalBetAmt) + 1;
+		// The bonus increment comes from this spin's win and bet. It is always at least 1.
+		// Example: win 50, total bet 20 gives ceil(2.5)+1 = 4.
+		bonusWinAmt = (int)Math.Ceiling((float)data.totalWinAmount / (float)data.totalBetAmount) + 1;
 		
 		bonusAmt += bonusWinAmt;
 		bonusWin = 0;
@@ -1829,7 +1832,7 @@ public class SlotsManager : MonoBehaviour {
 				
 				for(int i=0; i<winAudios.Length; i++){
 					// Background music volume is restored only when no win sound is playing.
-					if(winAudios[i].isPlaying){
+					if(winAudios[i] != null && winAudios[i].isPlaying){
 						isPlaying = true;
 					}
 				}

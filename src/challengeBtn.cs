@@ -11,6 +11,8 @@ public class challengeBtn : MonoBehaviour {
 	void OnPress(bool press){
 		if(press)
 			OnMouseDown();
+		else
+			OnMouseUp();
 	}
 	
 	void OnMouseDown(){

@@ -56,6 +56,8 @@ public class itemSelBtn : MonoBehaviour {
 			if(!items.ContainsKey(item.item_id)){
 				// An item not already selected starts unchecked without calling unSelectItem.
 				setChecked(false, false);
+			}else{
+				selected = true;
 			}
 			itemNumText = transform.FindChild("invNum").gameObject.GetComponent<UILabel>();
 			selectedSprite = transform.FindChild("playerSelected").gameObject.GetComponent<UISprite>();

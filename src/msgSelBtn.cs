@@ -38,10 +38,11 @@ public class msgSelBtn : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Add keeps duplicates, and Remove drops one entry, so repeated checks leave copies.
+	/// Each request id is held once, however often it is checked.
 	/// </summary>
 	public void setChecked(bool selected){
 		if(selected){
+			if(!requests.Contains(req_id))
 				requests.Add(req_id);
 		}else {
 			requests.Remove(req_id);

@@ -43,13 +43,14 @@ public class playerSelBtn : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Adding does not check for an existing id, so check-all can add duplicates.
+	/// Each id is held once, however often check-all checks it.
 	/// </summary>
 	public void setChecked(bool selected){
 		if(selected){
-			players.Add(fb_id);
+			if(!players.Contains(fb_id))
+				players.Add(fb_id);
 		}else {
-			// Loops because the list may hold the id more than once.
+			// Removes every copy of the id.
 			while(players.Contains(fb_id)){
 				players.Remove(fb_id);
 			}

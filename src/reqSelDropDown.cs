@@ -17,7 +17,8 @@ public class reqSelDropDown : MonoBehaviour {
 	
 	void OnPress(bool press){
 		UIPopupList lst = base.GetComponent<UIPopupList>();
-		// Adds another handler on every press, so the callback can fire several times per change.
+		// The handler is removed before it is added, so each press leaves just one.
+		lst.onSelectionChange -= new UIPopupList.OnSelectionChange(onSelectionChange);
 		lst.onSelectionChange += new UIPopupList.OnSelectionChange(onSelectionChange);
 	}
 	

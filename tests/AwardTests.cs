@@ -29,8 +29,11 @@ public class AwardTests
 		Assert.Equal("dailyBonusDialog", Game.Dialog);
 		Assert.Equal(Game.Today, PlayerPrefs.GetString("dailyBonusDate"));
 		int credit = Game.Slots.creditAmt;
-		int bonus = Game.Slots.bonusAmt;
+		// A win sound left unassigned stops no bonus points.
+		Game.Slots.winAudios[13] = null;
 		Game.Run("tap closeBtn", "wait 20");
+		int bonus = Game.Slots.bonusAmt;
+		Game.Run("wait 20");
 		Assert.True(Game.Slots.bonusAmt > bonus);
 		Assert.Equal(credit, Game.Slots.creditAmt);
 

@@ -50,6 +50,7 @@ public class DialogTests
 		Assert.True(Game.Slots.audioBgm.isPlaying && !Game.Slots.audioTitleBgm.isPlaying);
 		Assert.Equal(4321, Game.Slots.creditAmt);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("PlayerFrame").Length);
+		Assert.False(Find("map").GetComponent<UISprite>().enabled);
 		Assert.Contains("name: 1. Ann Archer\nscore: Level 1\n", Game.Run("show"));
 	}
 

@@ -53,6 +53,15 @@ public class ServerTests : IDisposable
 		Login();
 		Assert.Equal((1000, 9), (Game.Slots.creditAmt, Game.Slots.goldAmt));
 		Assert.Equal("{\"score\":1000,\"gold\":9,\"bonus\":0}", User());
+
+		// A load that fails lets no later save overwrite the server's values.
+		string url = Game.ServerUrl;
+		Game.ServerUrl = "http://localhost:1";
+		Game.Start(2, prefs: () => PlayerPrefs.SetString("dailyBonusDate", Game.Today));
+		Login();
+		GameManager.serverUrl = Game.ServerUrl = url;
+		Game.Run("send SlotsManager doSingleSpin", "wait 8");
+		Assert.Equal("{\"score\":1000,\"gold\":9,\"bonus\":0}", User());
 	}
 
 	[Fact]

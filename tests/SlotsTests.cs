@@ -59,9 +59,11 @@ public class SlotsTests
 		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 0.5");
 		Assert.Equal("0", Game.Text("Credit Text"));
 
-		Game.Run("wait 10");
+		// A bet changed while the reels start turning leaves this spin at the bet it took.
+		Game.Run("send SlotsManager incBet", "wait 10");
 		SlotsResultData data = Game.Slots.data;
 		Assert.False(Game.Slots.isSpinning);
+		Assert.Equal(1000, data.totalBetAmount);
 		Assert.True(data.totalWinAmount > 0);
 		Assert.Equal(data.slotsResultSet, Game.Slots.symbols.Select(s => int.Parse(s.name.Split('_', '(')[1])));
 		int line = Array.FindIndex(data.slotsWinLines, w => w > 0);

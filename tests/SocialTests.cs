@@ -46,7 +46,7 @@ public class SocialTests
 		Game.Run("wait 0.1");
 		Assert.Equal("yourMsgDialog", Game.Dialog);
 		Assert.Equal(new[] { "Ann Archer", "Cara Cole" }, Rows("MailTable"));
-		Game.Run("tap checkAllMailBtn", "tap Ann Archer");
+		Game.Run("tap Cara Cole", "tap checkAllMailBtn", "tap Ann Archer");
 		Assert.Equal(new[] { "3002" }, msgSelBtn.requests);
 
 		Game.Run("tap sendMsgButton", "wait 3");
@@ -77,8 +77,8 @@ public class SocialTests
 	public void FriendsAreCheckedFilteredAndSentTheChosenRequest()
 	{
 		Game.Start();
-		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "send PopupDialog ShowGiveGoldDialog", "tap checkAllBtn");
-		Assert.Equal(new[] { "2001", "2002", "2003" }, playerSelBtn.players);
+		Game.Run("tap closeBtn", "tap closeBtn", "tap askLifeBtn", "send PopupDialog ShowGiveGoldDialog", "tap Ben Baker", "tap checkAllBtn");
+		Assert.Equal(new[] { "2002", "2001", "2003" }, playerSelBtn.players);
 		Game.Run("tap Ann Archer");
 		Assert.Equal(new[] { "2002", "2003" }, playerSelBtn.players);
 		Game.Run("tap checkAllBtn");
@@ -131,6 +131,7 @@ public class SocialTests
 		Game.Run("tap closeBtn");
 		Game.Run("tap challengeBtn");
 		Assert.Single(Sent().Split("\"data\":\"challenge\"").Skip(1));
+		Assert.True(GameObject.Find("challengeBtn").renderer.enabled);
 		Assert.Contains("\"to\":[\"2001\",\"2002\",\"2003\"],\"message\":\"Pat Player has 1000 gold in " + SlotsManager.GameTitle, Sent());
 	}
 

@@ -83,6 +83,13 @@ public class StoreTests
 		Assert.True(GameObject.Find("playerSelected").GetComponent<UISprite>().enabled);
 		Game.Run("tap itemSelBtn");
 		Assert.Empty(itemSelBtn.items);
+		// Held from an earlier scene, a power-up is unselected by the next tap.
+		Game.Run("tap itemSelBtn");
+		Application.LoadLevel("Slots100");
+		Game.Run("wait 0.1");
+		PopupDialog.instance.ShowStartGameDialog("Level 1", "Target", "Objective", 1);
+		Game.Run("tap itemSelBtn");
+		Assert.Empty(itemSelBtn.items);
 
 		PlayerPrefs.SetInt("powerup_lucky", 0);
 		Game.Run("wait 0.1");

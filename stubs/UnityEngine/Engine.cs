@@ -103,7 +103,7 @@ namespace UnityEngine
 			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(mb => mb.awoken).ToArray();
 		}
 
-		static void DestroyNow(Object o)
+		internal static void DestroyNow(Object o)
 		{
 			if (o is Component c)
 			{

@@ -36,6 +36,12 @@ namespace UnityEngine
 			if (obj != null)
 				Engine.destroyQueue.Add(obj);
 		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (obj != null)
+				Engine.DestroyNow(obj);
+		}
 	}
 
 	public class GameObject : Object
