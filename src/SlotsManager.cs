@@ -1349,7 +1349,7 @@ public class SlotsManager : MonoBehaviour {
 		// The win is credited and saved before the reels stop. Only the display lags behind, so
 		// stopping the animations later cannot lose the payout.
 		creditAmt = creditAmt + data.totalWinAmount;
-		SaveStats(creditAmt, betAmt, betLines, totalBetAmt);
+		SaveStats(creditAmt, spinBetAmt, spinBetLines, data.totalBetAmount);
 		
 		// The display values are rolled back by this spin's gains so that PayoutAnim and
 		// PayoutBonusAnim can count them up to the real totals.

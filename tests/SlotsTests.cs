@@ -142,8 +142,10 @@ public class SlotsTests
 	public void BonusSymbolsLoadTheBonusWherePicksPayIntoTheCreditKeptBackInTheSlots()
 	{
 		Game.Start(1, prefs: NoAwards);
-		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 8");
+		// A bet changed while the reels start turning leaves the bonus round at the spin's stake.
+		Game.Run("tap closeBtn", "tap closeBtn", "send SlotsManager doSingleSpin", "wait 0.3", "send SlotsManager incBet", "wait 8");
 		Assert.Equal("Bonus3", Application.loadedLevelName);
+		Assert.Equal("10", Game.Text("Bet Text"));
 		int start = Bonus1Manager.instance.creditAmt;
 
 		int picks = 0;
