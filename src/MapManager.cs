@@ -35,7 +35,7 @@ public class MapManager : MonoBehaviour {
 			if(SocialManager.instance != null){ 
 				
 					SocialManager.instance.checkForFrameGen();
-					UISprite btn = ((UISprite)transform.GetComponent<UISprite>());
+					UISprite btn = transform.GetComponent<UISprite>();
 					btn.enabled = false;
 			}
 		}

@@ -408,7 +408,7 @@ public class PopupDialog : MonoBehaviour
 		dialog.SetActive(true);
 		// The popup selection is set to the title of the request type, and sendPlayerRequestBtn
 		// gets the same type. Ask and give lives and gold use the fixed types 1 to 4 instead.
-		UIPopupList reqPopup = GameObject.Find("reqPopup").transform.GetComponent<UIPopupList>() as UIPopupList;
+		UIPopupList reqPopup = GameObject.Find("reqPopup").transform.GetComponent<UIPopupList>();
 		AppRequest req = AppRequest.getAppRequestMsg(requestType);
 		reqPopup.selection = req.title;
 		sendPlayerRequestBtn.requestType = requestType;
@@ -436,7 +436,6 @@ public class PopupDialog : MonoBehaviour
 		checkDialog ();
 		dialog = playerRequestDialog;
 		dialog.SetActive(true);
-		GameObject sentBtn = GameObject.Find("reqSendButton");
 		sendPlayerRequestBtn.requestType = 3;
 		GameObject reqTitle = GameObject.Find("reqBoxTitle");
 		UILabel reqLabel = reqTitle.GetComponent<UILabel>();
@@ -455,7 +454,6 @@ public class PopupDialog : MonoBehaviour
 		checkDialog ();
 		dialog = playerRequestDialog;
 		dialog.SetActive(true);
-		GameObject sentBtn = GameObject.Find("reqSendButton");
 		sendPlayerRequestBtn.requestType = 2;
 		GameObject reqTitle = GameObject.Find("reqBoxTitle");
 		UILabel reqLabel = reqTitle.GetComponent<UILabel>();
@@ -470,7 +468,6 @@ public class PopupDialog : MonoBehaviour
 		dialog.SetActive(true);
 		Debug.Log ("Ask for Gold");
 		dialog.SetActive(true);
-		GameObject sentBtn = GameObject.Find("reqSendButton");
 		sendPlayerRequestBtn.requestType = 1;
 		GameObject reqTitle = GameObject.Find("reqBoxTitle");
 		UILabel reqLabel = reqTitle.GetComponent<UILabel>();
@@ -539,10 +536,10 @@ public class PopupDialog : MonoBehaviour
 		checkDialog ();
 		dialog = popupMsgDialog;
 		dialog.SetActive(true);
-		popupText = GameObject.Find("msg").gameObject;
+		popupText = GameObject.Find("msg");
 		popupUILabel = popupText.GetComponent(typeof(UILabel)) as UILabel;
 		popupUILabel.text = message;
-		titlePrefab = GameObject.Find("title").gameObject;
+		titlePrefab = GameObject.Find("title");
 		titleUILabel = titlePrefab.GetComponent(typeof(UILabel)) as UILabel;
 		titleUILabel.text = title;
 		ShowDialog();

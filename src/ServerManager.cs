@@ -238,7 +238,6 @@ public class ServerManager : MonoBehaviour
         if (FB.IsLoggedIn)
         {
             string users = string.Empty;
-            int total = 0;
             for (int f = 0; f < SocialManager.appFriends.Count; f++)
             {
                 Dictionary<string, object> friendList = (Dictionary<string, object>)SocialManager.appFriends[f];
@@ -255,10 +254,8 @@ public class ServerManager : MonoBehaviour
             {
                 UserModel u = SocialManager.userHash[key];
                 u.setHighScore(0);
-                total = total + 1;
             }
 
-            int bonus = PlayerPrefs.GetInt("bonus");
             WWWForm form = new WWWForm();
             form.AddField("id", FB.UserId);
             form.AddField("ids", users);
@@ -286,7 +283,6 @@ public class ServerManager : MonoBehaviour
             
             var dict = Json.Deserialize(response) as Dictionary<string, object>;
             object obj;
-            ArrayList list = new ArrayList();
             if (dict.TryGetValue("data", out obj))
             {
                 List<object> requestData = (List<object>)obj;
@@ -400,7 +396,6 @@ public class ServerManager : MonoBehaviour
             }
 
             string users = string.Empty;
-            int total = 0;
             for (int f = 0; f < SocialManager.appFriends.Count; f++)
             {
                 Dictionary<string, object> friendList = (Dictionary<string, object>)SocialManager.appFriends[f];
@@ -417,10 +412,8 @@ public class ServerManager : MonoBehaviour
             {
                 UserModel u = SocialManager.userHash[key];
                 u.setHighScore(0);
-                total = total + 1;
             }
 
-            int bonus = PlayerPrefs.GetInt("bonus");
             WWWForm form = new WWWForm();
             form.AddField("id", FB.UserId);
             form.AddField("ids", users);
@@ -445,7 +438,6 @@ public class ServerManager : MonoBehaviour
 
             var dict = Json.Deserialize(response) as Dictionary<string, object>;
             object obj;
-            ArrayList list = new ArrayList();
             if (dict != null && dict.TryGetValue("data", out obj))
             {
                 List<object> requestData = (List<object>)obj;
@@ -494,7 +486,6 @@ public class ServerManager : MonoBehaviour
             int level = PlayerPrefs.GetInt("level");
 
             string users = string.Empty;
-            int total = 0;
             for (int f = 0; f < SocialManager.appFriends.Count; f++)
             {
                 Dictionary<string, object> friendList = (Dictionary<string, object>)SocialManager.appFriends[f];
@@ -511,7 +502,6 @@ public class ServerManager : MonoBehaviour
             {
                 UserModel u = SocialManager.userHash[key];
                 u.setHighScore(0);
-                total = total + 1;
             }
 
             WWWForm form = new WWWForm();

@@ -292,8 +292,6 @@ public class SlotsManager : MonoBehaviour {
 			soundState = true;
 		}
 		
-		GameObject soundBtn = GameObject.Find("soundBtn");
-		
 		audioSpinBgm.mute = !soundState;
 		audioBigWin.mute = !soundState;
 		audioClick.mute = !soundState;
@@ -317,8 +315,6 @@ public class SlotsManager : MonoBehaviour {
 		else{
 			audioState = true;
 		}
-		
-		GameObject audioBtn = GameObject.Find("audioBtn");
 		
 		audioBgm.mute = !audioState;
 		audioBgm2.mute = !audioState;
@@ -436,9 +432,7 @@ public class SlotsManager : MonoBehaviour {
 	
 	public void giveBonusCredits(int amt){
 		
-		int purchase = amt;
-			
-		creditAmt += purchase;
+		creditAmt += amt;
 			
 		SaveStats(creditAmt, betAmt, betLines, totalBetAmt);
 		
@@ -463,7 +457,7 @@ public class SlotsManager : MonoBehaviour {
 		var height = Camera.main.orthographicSize * 2f;
 		var width = height / Screen.height * Screen.width;
 		
-		scale = new Vector3((float)(width / sr.sprite.bounds.size.x), (float)(height / sr.sprite.bounds.size.y), 1);
+		scale = new Vector3(width / sr.sprite.bounds.size.x, height / sr.sprite.bounds.size.y, 1);
 		transform.localScale = scale;
 		
 		//keep scale elements
@@ -800,7 +794,7 @@ public class SlotsManager : MonoBehaviour {
 			if(reelWaitDone == true && resGensent == true && reelGenDone == true){
 				for(int i=0; i<spinReels.Count; i++) {
 					
-					GameObject reel = (GameObject) spinReels[i] as GameObject;
+					GameObject reel = spinReels[i] as GameObject;
 					
 					// The rest pose is 67 degrees about x. Each reel is yawed by 6-3i degrees so
 					// the five reels fan out: 6, 3, 0, -3, -6.
@@ -858,8 +852,6 @@ public class SlotsManager : MonoBehaviour {
 	
 	IEnumerator scrollReels() {
 		
-		float timeOffset = 1f;
-		float rotateOffset = 1f;
 		reelWaitDone = true;
 		
 		while(reelDone == false){
@@ -881,8 +873,6 @@ public class SlotsManager : MonoBehaviour {
 	bool reelWaitDone;
 	bool resGensent;
 	bool reelGenDone;
-	
-	int rgCount = 0;
 	
 	IEnumerator genResReel(){
 		while(isSpinning){
@@ -933,8 +923,6 @@ public class SlotsManager : MonoBehaviour {
 		
 		for(int i=0; i<5; i++) {
 			for(int j=0; j<3; j++){
-				int j2 = data.slotsResultSet[z];
-				
 				if(winPos[z]){
 					clearResReel(data.slotsResultSet, i, j);
 				}
@@ -962,8 +950,6 @@ public class SlotsManager : MonoBehaviour {
 		
 		for(int i=0; i<5; i++) {
 			for(int j=0; j<3; j++){
-				int j2 = data.slotsResultSet[z];
-				
 				if(winPos[z]){
 					generateResReel(data.slotsResultSet, i, j);
 				}
@@ -990,9 +976,9 @@ public class SlotsManager : MonoBehaviour {
 				iconNo[i] = UnityEngine.Random.Range(0, symbolPrefabs.Length-1);
 			}
 			
-			GameObject reel3D = (GameObject)reel3Ds[j];
+			GameObject reel3D = reel3Ds[j];
 			
-			GameObject reel = (GameObject)reels[j];
+			GameObject reel = reels[j];
 			
 			Material reelMat = reel.renderer.materials[0];
 			
@@ -1073,9 +1059,7 @@ public class SlotsManager : MonoBehaviour {
 			}
 		
 			if(i == col){
-				GameObject reel3D = (GameObject)reel3Ds[i];
-				
-				GameObject reel = (GameObject)reels[i];
+				GameObject reel = reels[i];
 				
 				Material reelMat = reel.renderer.materials[0];
 				
@@ -1143,9 +1127,7 @@ public class SlotsManager : MonoBehaviour {
 			}
 		
 			if(i == col){
-				GameObject reel3D = (GameObject)reel3Ds[i];
-				
-				GameObject reel = (GameObject)reels[i];
+				GameObject reel = reels[i];
 				
 				Material reelMat = reel.renderer.materials[0];
 				
@@ -1208,9 +1190,7 @@ public class SlotsManager : MonoBehaviour {
 			}
 		
 			if(i == col){
-				GameObject reel3D = (GameObject)reel3Ds[i];
-				
-				GameObject reel = (GameObject)reels[i];
+				GameObject reel = reels[i];
 				
 				Material reelMat = reel.renderer.materials[0];
 				
@@ -1624,8 +1604,6 @@ public class SlotsManager : MonoBehaviour {
 							}
 							
 							if(isWin){
-								int youWinIdx = 2;
-								
 								for(int z=0; z<5; z++) { //Add border on each symbols
 									int sym = data.slotsWinLineSymbols[l,z];
 									GameObject select = (GameObject)selects[sym];
@@ -1649,7 +1627,7 @@ public class SlotsManager : MonoBehaviour {
 									
 									selectWin.transform.position = new Vector3(symbols[i].transform.position.x, symbols[i].transform.position.y, selectWin.transform.position.z);
 									
-									AudioSource aud = (AudioSource)winAudios[data.slotsResultSet[i]];
+									AudioSource aud = winAudios[data.slotsResultSet[i]];
 										
 										
 									// Symbol sounds play only on the first loop so that repeated

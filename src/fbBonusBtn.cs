@@ -16,7 +16,7 @@ public class fbBonusBtn : MonoBehaviour
 		if (FB.IsLoggedIn && enabled) 
 		{
 			transform.renderer.enabled = false;
-			gameObject.transform.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			// Disabling stops Update, so this runs only once.
 			enabled = false;
 		}
