@@ -141,13 +141,13 @@ public class PopupDialog : MonoBehaviour
 		dialog = startGameDialog;
 		dialog.SetActive(true);		
 		if (FB.IsLoggedIn) {
-			GameObject mm = GameObject.Find ("playerViewOffset");
+			GameObject playerViewOffset = GameObject.Find ("playerViewOffset");
 			// The tag checked is the tag of playerViewOffset itself, not of each child, so either
 			// every child is destroyed or none is. Destroy takes effect at the end of the frame,
 			// so childCount does not shrink while the loop runs.
-			for (int i=0; i<mm.transform.childCount; i++) {
-				if (!mm.transform.tag.Equals("PlayerFrame")) {
-				    GameObject.Destroy (mm.transform.GetChild(i).gameObject);
+			for (int i=0; i<playerViewOffset.transform.childCount; i++) {
+				if (!playerViewOffset.transform.tag.Equals("PlayerFrame")) {
+				    GameObject.Destroy (playerViewOffset.transform.GetChild(i).gameObject);
 
 
 				}
@@ -171,12 +171,12 @@ public class PopupDialog : MonoBehaviour
 			}
 		}
 
-		UILabel levelObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel gameObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
 		UILabel targetObjLabel = gameObjTarget.GetComponent(typeof(UILabel)) as UILabel;
-		UILabel gameObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel levelObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
 		targetObjLabel.text = targetStr;
-		levelObjLabel.text = objStr;
-		gameObjLabel.text = levelStr;
+		gameObjLabel.text = objStr;
+		levelObjLabel.text = levelStr;
 
 		ShowDialog();
 	}
@@ -205,10 +205,10 @@ public class PopupDialog : MonoBehaviour
 		}
 
 		if (FB.IsLoggedIn) {
-			GameObject mm = GameObject.Find ("playerViewOffset");
-			for (int i=0; i<mm.transform.childCount; i++) {
-				if (!mm.transform.tag.Equals("PlayerFrame")) {
-					GameObject.Destroy (mm.transform.GetChild(i).gameObject);
+			GameObject playerViewOffset = GameObject.Find ("playerViewOffset");
+			for (int i=0; i<playerViewOffset.transform.childCount; i++) {
+				if (!playerViewOffset.transform.tag.Equals("PlayerFrame")) {
+					GameObject.Destroy (playerViewOffset.transform.GetChild(i).gameObject);
 				}
 			}
 		}
@@ -221,12 +221,12 @@ public class PopupDialog : MonoBehaviour
 		GameObject gameObjTarget = GameObject.Find("gameObjTargetText");
 		GameObject gameObjLevel = GameObject.Find("gameObjLevelText");
 		
-		UILabel levelObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel gameObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
 		UILabel targetObjLabel = gameObjTarget.GetComponent(typeof(UILabel)) as UILabel;
-		UILabel gameObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel levelObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
 		targetObjLabel.text = targetStr;
-		levelObjLabel.text = objStr;
-		gameObjLabel.text = levelStr;
+		gameObjLabel.text = objStr;
+		levelObjLabel.text = levelStr;
 
 		ShowDialog();
 	}
@@ -248,10 +248,10 @@ public class PopupDialog : MonoBehaviour
 		}
 
 		if (FB.IsLoggedIn) {
-			GameObject mm = GameObject.Find ("playerViewOffset");
-			for (int i=0; i<mm.transform.childCount; i++) {
-				if (!mm.transform.tag.Equals("PlayerFrame")) {
-					GameObject.Destroy (mm.transform.GetChild(i).gameObject);
+			GameObject playerViewOffset = GameObject.Find ("playerViewOffset");
+			for (int i=0; i<playerViewOffset.transform.childCount; i++) {
+				if (!playerViewOffset.transform.tag.Equals("PlayerFrame")) {
+					GameObject.Destroy (playerViewOffset.transform.GetChild(i).gameObject);
 				}
 			}
 		}
@@ -271,13 +271,13 @@ public class PopupDialog : MonoBehaviour
 			}
 		}
 		
-		UILabel levelObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel gameObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
 		UILabel targetObjLabel = gameObjTarget.GetComponent(typeof(UILabel)) as UILabel;
-		UILabel gameObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel levelObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
 		UILabel gameObjScoreLabel = gameObjScore.GetComponent(typeof(UILabel)) as UILabel;
 		targetObjLabel.text = targetStr;
-		levelObjLabel.text = objStr;
-		gameObjLabel.text = levelStr;
+		gameObjLabel.text = objStr;
+		levelObjLabel.text = levelStr;
 		// This label is found by the same name, gameObjScoreText, in ShowYouWinDialog, where the
 		// score is written without the prefix. Whichever active dialog holds that label receives
 		// the text.
@@ -341,10 +341,10 @@ public class PopupDialog : MonoBehaviour
 		GameObject gameObj = GameObject.Find("gameObjText");
 		GameObject gameObjLevel = GameObject.Find("gameObjLevelText");
 		
-		UILabel levelObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
-		UILabel gameObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
-		levelObjLabel.text = objStr;
-		gameObjLabel.text = levelStr;
+		UILabel gameObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel levelObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
+		gameObjLabel.text = objStr;
+		levelObjLabel.text = levelStr;
 		
 		ShowDialog();
 	}
@@ -374,10 +374,10 @@ public class PopupDialog : MonoBehaviour
 		GameObject gameObj = GameObject.Find("gameObjText");
 		GameObject gameObjLevel = GameObject.Find("gameObjLevelText");
 		
-		UILabel levelObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
-		UILabel gameObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
-		levelObjLabel.text = objStr;
-		gameObjLabel.text = levelStr;
+		UILabel gameObjLabel = gameObj.GetComponent(typeof(UILabel)) as UILabel;
+		UILabel levelObjLabel = gameObjLevel.GetComponent(typeof(UILabel)) as UILabel;
+		gameObjLabel.text = objStr;
+		levelObjLabel.text = levelStr;
 		
 		ShowDialog();
 	}

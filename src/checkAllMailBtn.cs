@@ -21,12 +21,12 @@ public class checkAllMailBtn : MonoBehaviour {
 			UICheckbox box = this.transform.GetComponent<UICheckbox>();
 			
 			//Select all objects with the selector tag
-			GameObject[] players = GameObject.FindGameObjectsWithTag("PlayerMailCheckbox");
-			for(int i=0; i<players.Length; i++){
-				msgSelBtn player = players[i].GetComponent<msgSelBtn>();
+			GameObject[] mails = GameObject.FindGameObjectsWithTag("PlayerMailCheckbox");
+			for(int i=0; i<mails.Length; i++){
+				msgSelBtn mail = mails[i].GetComponent<msgSelBtn>();
 				// Inverts the current state, since NGUI has not yet flipped the checkbox at press
 				// time.
-				player.setChecked(!box.isChecked);
+				mail.setChecked(!box.isChecked);
 			}
 		}
 	}

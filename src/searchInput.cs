@@ -20,9 +20,9 @@ public class searchInput : MonoBehaviour {
 		Debug.Log("Got Key "+txt.text);
 		
 		string search = txt.text;
-		GameObject dialontable = GameObject.Find("PlayerTable");
-		for(int i=0;i<dialontable.transform.childCount;i++){
-			Transform obj = dialontable.transform.GetChild(i);
+		GameObject playerTable = GameObject.Find("PlayerTable");
+		for(int i=0;i<playerTable.transform.childCount;i++){
+			Transform obj = playerTable.transform.GetChild(i);
 			// Empty search shows every row.
 			if(search.Length < 1) {
 				obj.gameObject.SetActive(true);
@@ -32,7 +32,7 @@ public class searchInput : MonoBehaviour {
 					obj.gameObject.SetActive(false);
 				}			
 		}
-		UITable table = dialontable.GetComponent<UITable>();
+		UITable table = playerTable.GetComponent<UITable>();
 		// Reposition is needed so hidden rows leave no gaps.
 		table.Reposition();
 	}
